@@ -185,7 +185,7 @@ namespace UnityEngine
             return Live<MonoBehaviour>();
         }
 
-        internal static List<T> Live<T>()
+        public static List<T> Live<T>()
         {
             return objects.Where(g => g.active).SelectMany(g => g.components).OfType<T>().ToList();
         }
