@@ -107,7 +107,7 @@ public static class Scenes
     {
         GameObject g = Prefab(name, length, 0);
         PlatformController ramp = g.AddComponent<PlatformController>();
-        ramp.spawnPoint = Place("SpawnPoint", length / 2, 0, g.transform).transform;
+        ramp.spawnPoint = Place("SpawnPoint", length, 0, g.transform).transform;
         return ramp;
     }
 
@@ -159,9 +159,9 @@ public static class Scenes
         string[] words = line.Trim().Split(' ', 2, StringSplitOptions.RemoveEmptyEntries);
         string verb = words.Length > 0 ? words[0] : "";
         string argument = words.Length > 1 ? words[1].Trim() : "";
-        if (verb == "wait")
+        if (verb == "wait" && float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
         {
-            float end = Engine.time + float.Parse(argument, CultureInfo.InvariantCulture);
+            float end = Engine.time + seconds;
             while (Engine.time < end - 0.0001f)
             {
                 Engine.RunFrame();

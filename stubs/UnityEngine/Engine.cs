@@ -143,11 +143,11 @@ namespace UnityEngine
             contacts = touching;
         }
 
-        // Boxes are centred on their object's position.
+        // Boxes reach right and up from their object's position, as from a bottom-left pivot.
         static bool Overlap(BoxCollider2D a, BoxCollider2D b)
         {
             Vector3 p = a.transform.position, q = b.transform.position;
-            return Math.Abs(p.x - q.x) < (a.size.x + b.size.x) / 2 && Math.Abs(p.y - q.y) < (a.size.y + b.size.y) / 2;
+            return p.x < q.x + b.size.x && q.x < p.x + a.size.x && p.y < q.y + b.size.y && q.y < p.y + a.size.y;
         }
 
         static void Message(GameObject g, string message, object argument)
