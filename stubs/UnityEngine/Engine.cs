@@ -51,7 +51,7 @@ namespace UnityEngine
             SceneManager.Load();
             Input.NextFrame();
 
-            foreach (MonoBehaviour s in Scripts())
+            foreach (MonoBehaviour s in Live<MonoBehaviour>())
             {
                 if (!s.awoken && s.gameObject.active)
                 {
@@ -59,7 +59,7 @@ namespace UnityEngine
                     Send(s, "Awake");
                 }
             }
-            foreach (MonoBehaviour s in Scripts())
+            foreach (MonoBehaviour s in Live<MonoBehaviour>())
             {
                 if (!s.started && s.enabled && s.gameObject.active)
                 {
@@ -67,7 +67,7 @@ namespace UnityEngine
                     Send(s, "Start");
                 }
             }
-            foreach (MonoBehaviour s in Scripts())
+            foreach (MonoBehaviour s in Live<MonoBehaviour>())
             {
                 if (s.started && s.enabled && s.gameObject.active)
                 {
@@ -178,11 +178,6 @@ namespace UnityEngine
         public static void Report(Exception e)
         {
             Console.WriteLine("[exception] " + e.GetType().Name + ": " + e.Message);
-        }
-
-        static List<MonoBehaviour> Scripts()
-        {
-            return Live<MonoBehaviour>();
         }
 
         public static List<T> Live<T>()
