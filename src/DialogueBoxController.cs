@@ -26,6 +26,8 @@ public class DialogueBoxController : MonoBehaviour {
 
     public void DisplayDialogue(int type)
     {
+        // A reset still pending from the last hide would overwrite this dialogue.
+        StopAllCoroutines();
         dialogueType = type;
 
         UpdateText();

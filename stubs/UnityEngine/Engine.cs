@@ -91,6 +91,11 @@ namespace UnityEngine
             time = frame * frameLength;
         }
 
+        internal static void StopRoutines(MonoBehaviour owner)
+        {
+            routines.RemoveAll(r => r.owner == owner);
+        }
+
         internal static void StartRoutine(MonoBehaviour owner, IEnumerator steps)
         {
             Routine r = new Routine { owner = owner, steps = steps };
@@ -402,6 +407,11 @@ namespace UnityEngine
         public void StartCoroutine(IEnumerator routine)
         {
             Engine.StartRoutine(this, routine);
+        }
+
+        public void StopAllCoroutines()
+        {
+            Engine.StopRoutines(this);
         }
     }
 
