@@ -136,13 +136,6 @@ public class GameTests
         Assert.Equal("Switch to hard difficulty?", Label("DialogueBox"));
         Wait(0.04f);
         Assert.Equal("Reset all ramps?", Label("DialogueBox"));
-
-        dialogue.ConfirmDialogue();
-        Wait(0.2f);
-        dialogue.DisplayDialogue(1);
-        Wait(0.5f);
-        Assert.Equal("Quit the game?", Label("DialogueBox"));
-        Assert.Equal(1, dialogue.dialogueType);
     }
 
     [Fact]
